@@ -39,7 +39,7 @@ namespace calretia.ViewModels
             playlistID = playlistid;
             // One request only, so at most 48 video ids are returned and later pages are not
             // fetched.
-            apiUrlForPlaylist = string.Format("https://www.googleapis.com/youtube/v3/playlistItems?part=contentDetails&maxResults=48&playlistId={0}&key={1}", playlistid, DeveloperKey.DEVELOPER_KEY);
+            apiUrlForPlaylist = string.Format(ApiAddress.YOUTUBE_API + "/playlistItems?part=contentDetails&maxResults=48&playlistId={0}&key={1}", playlistid, DeveloperKey.DEVELOPER_KEY);
 
             var videoIds = await GetVideoIdsFromPlaylistAsync();
             // The id list is passed as channelId too, so each entry's CID holds its own video id.
@@ -151,7 +151,7 @@ namespace calretia.ViewModels
         /// <summary>
         /// {0} takes the comma-separated id list, and the key is fixed when the type initializes.
         /// </summary>
-        private static string apiUrlForVideosDetails = "https://www.googleapis.com/youtube/v3/videos?part=snippet,statistics&id={0}&key="+DeveloperKey.DEVELOPER_KEY;
+        private static string apiUrlForVideosDetails = ApiAddress.YOUTUBE_API + "/videos?part=snippet,statistics&id={0}&key="+DeveloperKey.DEVELOPER_KEY;
 
         #endregion
         #region INotifyPropertyChanged implementation
