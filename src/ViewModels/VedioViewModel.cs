@@ -111,9 +111,8 @@ namespace calretia.ViewModels
             {
                 JObject response = JsonConvert.DeserializeObject<dynamic>(jsonVideoStringContent);
                 JArray items = response.Value<JArray>("items");
-                // i indexes channelId in step with items, so channelId needs at least as many
-                // entries as the response has items.
-                int i = 0;
+                // channelId is read at the index of the item's own id, since the response leaves out
+                // the ids that it does not hold.
                foreach( JToken item in items) {
                     
                         JObject snippet= item.Value<JObject>("snippet");
@@ -121,7 +120,7 @@ namespace calretia.ViewModels
 
                     VedioPropertiesList vedioList = new VedioPropertiesList
                     {
-                        CID = channelId[i],
+                        CID = channelId[videoIds.IndexOf(item.Value<string>("id"))],
                         VideoId = item?.Value<string>("id"),
                         Title = snippet.Value<string>("title"),
                         DefaultThumbnailUrl = snippet?.Value<JObject>("thumbnails")?.Value<JObject>("default")?.Value<string>("url"),
@@ -132,7 +131,6 @@ namespace calretia.ViewModels
                         CommentCount = statistics?.Value<int>("commentCount")
                     };
                     
-                    i++;
                     vediocatalogue.Add(vedioList);
 
                 }
