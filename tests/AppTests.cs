@@ -147,15 +147,15 @@ public class AppTests
     }
 
     [Fact]
-    public void AnEmptyHistoryOnRefreshHidesTheIndicatorAndKeepsTheList()
+    public void AFailedOrEmptyHistoryHidesTheIndicator()
     {
-        Serve(Data(Streams));
+        Serve(new { }); // the history request fails
         var history = Home().Children[1];
-        var shown = Rows(history);
+        Assert.False(history.FindByName<ActivityIndicator>("loadingactivityindicator").IsVisible);
         Serve(Data());
         Do("tab 1");
         Do("press Refresh");
-        Assert.Same(shown, Rows(history));
+        Assert.Empty(Rows(history));
         Assert.False(history.FindByName<ActivityIndicator>("loadingactivityindicator").IsVisible);
     }
 }

@@ -28,8 +28,8 @@ namespace calretia.NinePages
 
         /// <summary>
         /// Shows the busy indicator, fetches the channel history and hands its video ids and ALTIDs
-        /// on as two lists in matching order. Being async void, an exception from GetChannelHistory
-        /// is not caught here and the indicator stays visible.
+        /// on as two lists in matching order. If GetChannelHistory fails, the indicator is hidden and
+        /// the previous ItemsSource is left in place.
         /// </summary>
         async void FillListView()
         {
@@ -37,7 +37,17 @@ namespace calretia.NinePages
             loadingactivityindicator.IsVisible = true;
             loadingactivityindicator.IsRunning = true;
 
-            var news_history = await AllChannels.GetChannelHistory();
+            List<v_LiveApplication> news_history;
+            try
+            {
+                news_history = await AllChannels.GetChannelHistory();
+            }
+            catch (Exception)
+            {
+                loadingactivityindicator.IsVisible = false;
+                loadingactivityindicator.IsRunning = false;
+                return;
+            }
             List<v_LiveApplication> new_history = news_history;
             vnewshistoryList = new_history;
 
@@ -57,7 +67,7 @@ namespace calretia.NinePages
         }
 
         /// <summary>
-        /// Only this overload hides the indicator, on success and on failure alike; on failure the
+        /// Hides the indicator on success and on failure alike; on failure the
         /// previous ItemsSource is left in place.
         /// </summary>
         async void FillListView(List<string> playlistid, List<string> hlistId)

@@ -1,5 +1,6 @@
 using calretia.Models;
 using calretia.NewsAPI;
+using System;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -21,8 +22,14 @@ namespace calretia.NinePages
 
         async void FillListView()
         {
-            var news_history = await AllChannels.GetChannelHistory();
-            listview.ItemsSource = news_history.Where(item => item.ALTIsLive == true).ToList();
+            try
+            {
+                var news_history = await AllChannels.GetChannelHistory();
+                listview.ItemsSource = news_history.Where(item => item.ALTIsLive == true).ToList();
+            }
+            catch (Exception)
+            {
+            }
         }
 
         private void listview_ItemTapped(object sender, ItemTappedEventArgs e)

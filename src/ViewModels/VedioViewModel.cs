@@ -96,6 +96,8 @@ namespace calretia.ViewModels
        
         public static async Task<List<VedioPropertiesList>> GetVideosDetailsAsync(List<string> videoIds, List<string> channelId)
         {
+            if (videoIds.Count == 0)
+                return new List<VedioPropertiesList>();
             string vIds = "";
             foreach (string videoId in videoIds)
             {
