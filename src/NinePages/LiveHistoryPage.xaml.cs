@@ -48,35 +48,32 @@ namespace calretia.NinePages
                 loadingactivityindicator.IsRunning = false;
                 return;
             }
-            List<v_LiveApplication> new_history = news_history;
-            vnewshistoryList = new_history;
+            vnewshistoryList = news_history;
 
             // Both lists are filled from the same collection in the same order, so index i of each
             // refers to the same history entry.
-            List<string> playlistid = new List<string>();
+            List<string> videoIds = new List<string>();
             List<string> hlistId = new List<string>();
-            foreach (v_LiveApplication item in new_history)
+            foreach (v_LiveApplication item in news_history)
             {
-                playlistid.Add(item.ALTVedioID);
+                videoIds.Add(item.ALTVedioID);
             }
-            foreach (v_LiveApplication item in new_history)
+            foreach (v_LiveApplication item in news_history)
             {
-                hlistId.Add((Convert.ToString(item.ALTID)));
+                hlistId.Add(Convert.ToString(item.ALTID));
             }
-            FillListView(playlistid, hlistId);
+            FillListView(videoIds, hlistId);
         }
 
         /// <summary>
         /// Hides the indicator on success and on failure alike; on failure the
         /// previous ItemsSource is left in place.
         /// </summary>
-        async void FillListView(List<string> playlistid, List<string> hlistId)
+        async void FillListView(List<string> videoIds, List<string> hlistId)
         {
             try
             {
-                List<VedioPropertiesList> new_his = await VedioViewModel.GetVideosDetailsAsync(playlistid, hlistId);
-                List<VedioPropertiesList> mylist = new_his;
-                listview.ItemsSource = mylist;
+                listview.ItemsSource = await VedioViewModel.GetVideosDetailsAsync(videoIds, hlistId);
 
 
                 loadingactivityindicator.IsVisible = false;
@@ -97,13 +94,13 @@ namespace calretia.NinePages
             try
             {
 
-                var mylistview = e.Item as VedioPropertiesList;
-                if (mylistview != null)
+                var tappedVideo = e.Item as VedioPropertiesList;
+                if (tappedVideo != null)
                 {
                     // The ad is shown before playback starts; if Show throws, the video does not
                     // play and the slow-connection alert appears instead.
                     AdmonInterstitalAds.Show("ca-app-pub-0000000000000000/0000000000");
-                    playVedio.PlayVedio(mylistview?.Title, mylistview?.VideoId);
+                    playVedio.PlayVedio(tappedVideo?.Title, tappedVideo?.VideoId);
                 }
             }
             catch (Exception)
