@@ -21,9 +21,8 @@ namespace calretia
         }
         void btnMoreAppB_Clicked(object sender, System.EventArgs e)
         {
-            // Opens the store search for the publisher's apps; string.Format has no arguments, so
-            // the URI passes through unchanged.
-            Device.OpenUri(new System.Uri(string.Format("https://play.google.com/store/search?q=pub%3AExamplePublisher&c=apps")));
+            // Opens the store search for the publisher's apps.
+            Device.OpenUri(new System.Uri("https://play.google.com/store/search?q=pub%3AExamplePublisher&c=apps"));
         }
     }
 }
