@@ -58,10 +58,10 @@ namespace calretia.ViewModels
             try
             {
                 JObject playlist = JsonConvert.DeserializeObject<dynamic>(jsonVideoStringContent);
-                foreach (var channelJson in playlist.Value<JArray>("items"))
+                foreach (var playlistItem in playlist.Value<JArray>("items"))
                 {
                     // An item without contentDetails adds a null id.
-                    videoIds.Add(channelJson.Value<JObject>("contentDetails")?.Value<string>("videoId"));
+                    videoIds.Add(playlistItem.Value<JObject>("contentDetails")?.Value<string>("videoId"));
 
                 }
             }
@@ -80,9 +80,9 @@ namespace calretia.ViewModels
             try
             {
                 JObject playlist = JsonConvert.DeserializeObject<dynamic>(jsonVideoStringContent);
-                foreach (var channelJson in playlist.Value<JArray>("items"))
+                foreach (var playlistItem in playlist.Value<JArray>("items"))
                 {
-                    videoIds.Add(channelJson.Value<JObject>("contentDetails")?.Value<string>("videoId"));
+                    videoIds.Add(playlistItem.Value<JObject>("contentDetails")?.Value<string>("videoId"));
 
                 }
             }
